@@ -1,4 +1,4 @@
-using CBernhardt.Data.SqlServer;
+using GallaTor.Data.SqlServer;
 
 using Lordaren.Core.Data;
 using Microsoft.Data.SqlClient;

@@ -1,5 +1,5 @@
-using CBernhardt.Data;
-using CBernhardt.Data.SqlServer;
+using GallaTor.Data;
+using GallaTor.Data.SqlServer;
 using Lordaren.Belterex.Data;
 using Lordaren.Core.Data;
 using Microsoft.Data.SqlClient;
