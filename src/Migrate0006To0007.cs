@@ -155,8 +155,7 @@ ON [PRIMARY]");
       this.EnqueueCreateIndex("belterex", "CL_MOUV", "CL_MOUV_idx2", "Departement");
       this.EnqueueCreateIndex("belterex", "CL_MOUV", "CL_MOUV_idx3", "DaSort");
 
-      // An empty CauSort is stored as NULL. An empty or NULL @DaSort passes through CONVERT. @Cosu
-      // is accepted but never stored.
+      // An empty CauSort or DaSort is stored as NULL. @Cosu is accepted but never stored.
       this.EnqueueWithInfo(@"CREATE PROCEDURE belterex.sp_SPTBCH_V_CL_MOUV
        @Bovin varchar(12),
        @Cosu char(1),
@@ -169,6 +168,7 @@ AS
 BEGIN
 
 	   IF (@CauSort='') SET @CauSort=NULL;
+	   IF (@DaSort='') SET @DaSort=NULL;
 
        INSERT INTO belterex.CL_MOUV
               (Bovin,
@@ -770,9 +770,8 @@ ON [PRIMARY]");
       this.EnqueueCreateIndex("belterex", "CL_ACTIVITE", "CL_ACTIVITE_idx5", "Mois");
       this.EnqueueCreateIndex("belterex", "CL_ACTIVITE", "CL_ACTIVITE_idx6", "AnneeMois");
 
-      // Loader for CL_ACTIVITE. IdActivite is the current row count plus one, so ids run 1..n only
-      // while rows are inserted one at a time and never deleted. Two concurrent calls, or a call
-      // after a delete, can produce a duplicate key, and the insert then fails.
+      // Loader for CL_ACTIVITE. IdActivite is the highest id plus one, read under a lock held until
+      // the insert commits, so gaps, deletes and concurrent calls do not produce a duplicate key.
       this.EnqueueWithInfo(@"CREATE PROCEDURE belterex.sp_SPTBCH_V_CL_ACTIVITE
       @CalculTemps varchar(10),
       @Controleur varchar(5),
@@ -804,9 +803,11 @@ ON [PRIMARY]");
 AS
 BEGIN
 
-	 /* Recherche du nombre d'enregistrements déjà chargés */
+     SET XACT_ABORT ON;
+     BEGIN TRANSACTION;
+	 /* Recherche du plus grand identifiant déjà chargé */
      DECLARE @NbRec int;
-     SET @NbRec = (SELECT COUNT(*) FROM belterex.CL_ACTIVITE);
+     SET @NbRec = (SELECT ISNULL(MAX(IdActivite), 0) FROM belterex.CL_ACTIVITE WITH (UPDLOCK, HOLDLOCK));
 
 	 /* Divers correctifs de la vue au chargement */
      IF (@OrdreDeMission IS NULL) SET @OrdreDeMission=0;
@@ -887,6 +888,7 @@ BEGIN
             DATEDIFF(minute,'1900/01/01 00:00:00',@CalculTemps),
             (@NbRec+1),
             0);
+     COMMIT TRANSACTION;
 
 END");
 

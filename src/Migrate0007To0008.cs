@@ -1341,6 +1341,7 @@ namespace Lordaren.Belterex.Data.Migrations
               "  BEGIN" + Environment.NewLine +
               Environment.NewLine +
               "    FETCH NEXT FROM CurseurTx INTO @NUMOCL, @NAGENT, @DATEDEB" + Environment.NewLine +
+              "    IF (@@FETCH_STATUS <> 0) BREAK;" + Environment.NewLine +
               Environment.NewLine +
               "	IF (@NUMOCL<>@NUMOCL_EnrPrec) GOTO Suite" + Environment.NewLine +
               "    IF (@NAGENT<>@NAGENT_EnrPrec) GOTO Suite" + Environment.NewLine +

@@ -46,6 +46,6 @@ internal class Migrate0008To0009 : BaseSqlServerDapperUpdater
   {
     // The procedure only forwards to the remote reload. Newlines keep the stored definition
     // readable.
-    this.EnqueueWithInfo("CREATE PROCEDURE belterex.sp_SPGLAF_CL_ACTIVITE" + Environment.NewLine + "AS" + Environment.NewLine + "BEGIN" + Environment.NewLine + Environment.NewLine + "  /* Rechargement de la table des bilans d'activité CL */" + Environment.NewLine + "  EXEC remote.stats_sp_Reload_CL_BILAN_ACTIVITE;" + Environment.NewLine + Environment.NewLine + "END");
+    this.EnqueueWithInfo("CREATE PROCEDURE belterex.sp_SPGLAF_CL_ACTIVITE" + Environment.NewLine + "AS" + Environment.NewLine + "BEGIN" + Environment.NewLine + Environment.NewLine + "  /* Rechargement de la table des bilans d'activité CL */" + Environment.NewLine + "  EXEC remote.cl_sp_Reload_CL_BILAN_ACTIVITE;" + Environment.NewLine + Environment.NewLine + "END");
   }
 }

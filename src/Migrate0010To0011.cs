@@ -18,7 +18,8 @@ internal class Migrate0010To0011 : BaseSqlServerDapperUpdater
   protected override void FillSqlCommands()
   {
     // ALTER keeps the procedure's existing permissions, which a drop and re-create would lose. The
-    // body is unchanged except for the remote name it calls.
+    // body is the one step 8 -> 9 creates; it repairs a database whose step 8 -> 9 called
+    // remote.stats_sp_Reload_CL_BILAN_ACTIVITE.
     this.EnqueueWithInfo("ALTER PROCEDURE belterex.sp_SPGLAF_CL_ACTIVITE" + Environment.NewLine + "AS" + Environment.NewLine + "BEGIN" + Environment.NewLine + Environment.NewLine + "  /* Rechargement de la table des bilans d'activité CL */" + Environment.NewLine + "  EXEC remote.cl_sp_Reload_CL_BILAN_ACTIVITE;" + Environment.NewLine + Environment.NewLine + "END");
 
   }
