@@ -9,7 +9,7 @@ using System;
 namespace Lordaren.Belterex.Data.Migrations
 {
     /// <summary>
-    /// A Migrator from the the 7 version of the database to version 8.
+    /// A Migrator from version 7 of the database to version 8.
     /// 
     /// </summary>
     /// <remarks>
@@ -199,7 +199,7 @@ namespace Lordaren.Belterex.Data.Migrations
             // The bulk copy writes straight into the table and does not go through
             // sp_SPTBCH_V_CL_AGTS, so that procedure's text-to-bit conversion is never applied
             // here. The legacy CL_AGTS rows must already hold Actif as a bit.
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_AGTS;",
@@ -210,7 +210,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -298,7 +298,7 @@ namespace Lordaren.Belterex.Data.Migrations
             // Like every copy in this class, the rows are copied as they are. Columns the
             // procedure derives (Cheptel) must already be filled in the legacy table, and the
             // column order must match position by position.
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_CONTRAT;",
@@ -309,7 +309,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -399,7 +399,7 @@ namespace Lordaren.Belterex.Data.Migrations
               Environment.NewLine +
               "END");
 
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_DET;",
@@ -410,7 +410,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -675,7 +675,7 @@ namespace Lordaren.Belterex.Data.Migrations
                             Environment.NewLine +
                             "END");
 
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_FE_FICELV;",
@@ -686,7 +686,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -753,7 +753,7 @@ namespace Lordaren.Belterex.Data.Migrations
               Environment.NewLine +
               "END");
 
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_FE_FPRFO;",
@@ -764,7 +764,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -815,7 +815,7 @@ namespace Lordaren.Belterex.Data.Migrations
               Environment.NewLine +
               "END");
 
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_HIS_ADHCL;",
@@ -826,7 +826,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -905,7 +905,7 @@ namespace Lordaren.Belterex.Data.Migrations
               Environment.NewLine +
               "END");
 
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_INTER;",
@@ -916,7 +916,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -1028,7 +1028,7 @@ namespace Lordaren.Belterex.Data.Migrations
               Environment.NewLine +
               "END");
 
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_MAMCLI;",
@@ -1039,7 +1039,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -1115,7 +1115,7 @@ namespace Lordaren.Belterex.Data.Migrations
               Environment.NewLine +
               "END");
 
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_OPTABO;",
@@ -1126,7 +1126,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -1247,7 +1247,7 @@ namespace Lordaren.Belterex.Data.Migrations
               Environment.NewLine +
               "END");
 
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_PALMARES;",
@@ -1258,7 +1258,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -1367,7 +1367,7 @@ namespace Lordaren.Belterex.Data.Migrations
               Environment.NewLine +
               "END");
 
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_RFTXACTI;",
@@ -1378,7 +1378,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
@@ -1611,7 +1611,7 @@ namespace Lordaren.Belterex.Data.Migrations
 
             // The copy takes the legacy rows as they are. Departement and Cheptel must already
             // agree with UL, because nothing here recomputes them.
-            var sParams = new SqlServerQueryBulkCopyParams()
+            var bulkParams = new SqlServerQueryBulkCopyParams()
             {
                 SourceDBId = LordarenDatabases.EdeOld,
                 SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.CL_UL;",
@@ -1622,7 +1622,7 @@ namespace Lordaren.Belterex.Data.Migrations
                 TimeOut = 0,
                 Options = SqlBulkCopyOptions.Default
             };
-            EnqueueBulkCopy(sParams);
+            EnqueueBulkCopy(bulkParams);
         }
 
         /// <summary>
