@@ -16,11 +16,11 @@ internal class Migrate0008To0009 : BaseSqlServerDapperUpdater
   /// <summary>
   /// initialise une nouvelle instance de la classe <see cref="Migrate0008To0009"/>
   /// </summary>
-  /// <param name="serviceProvider">liste des services diepons </param>
+  /// <param name="serviceProvider">liste des services disponibles </param>
   public Migrate0008To0009(IServiceProvider serviceProvider) : base(LordarenDatabases.SolriLin, serviceProvider)
   {
     // Declares the Elevage database as a required neighbour, with the value 10.
-    _ = this.AddNeighborDbRequirement(LordarenDatabases.Elevage, 10);
+    this.AddNeighborDbRequirement(LordarenDatabases.Elevage, 10);
   }
 
   /// <inheritdoc />
@@ -36,10 +36,10 @@ internal class Migrate0008To0009 : BaseSqlServerDapperUpdater
   /// </summary>
   private void Create_Remotes()
   {
-    var elevageDao = this.DBStore.DatabaseName(LordarenDatabases.Elevage);
+    var elevageDatabaseName = this.DBStore.DatabaseName(LordarenDatabases.Elevage);
     // The database name is looked up at run time rather than written into the SQL, so the synonym
     // follows however the Elevage database is named here.
-    this.EnqueueCreateSynonym("remote", elevageDao, "cl", "sp_Reload_CL_BILAN_ACTIVITE");
+    this.EnqueueCreateSynonym("remote", elevageDatabaseName, "cl", "sp_Reload_CL_BILAN_ACTIVITE");
   }
 
   private void Create_Procedures()

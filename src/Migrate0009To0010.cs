@@ -9,7 +9,7 @@ internal class Migrate0009To0010 : BaseSqlServerDapperUpdater
   /// <summary>
   /// initialise une nouvelle instance de la classe <see cref="Migrate0009To0010"/>
   /// </summary>
-  /// <param name="serviceProvider">liste des services diepons </param>
+  /// <param name="serviceProvider">liste des services disponibles </param>
   public Migrate0009To0010(IServiceProvider serviceProvider) : base(LordarenDatabases.SolriLin, serviceProvider)
   {
   }
@@ -32,7 +32,7 @@ internal class Migrate0009To0010 : BaseSqlServerDapperUpdater
     // This fails unless the server login already exists. Each user must be created before it can
     // be added to a role.
     this.Enqueue("CREATE USER app_manager_user FOR LOGIN [app_manager_user] WITH DEFAULT_SCHEMA = dbo;");
-    base.Enqueue("ALTER ROLE r_ManageData ADD MEMBER app_manager_user;");
+    this.Enqueue("ALTER ROLE r_ManageData ADD MEMBER app_manager_user;");
 
     // Both reader accounts get the same read-only role.
     this.Enqueue("CREATE USER reader_user_one FOR LOGIN [reader_user_one] WITH DEFAULT_SCHEMA = dbo;");

@@ -9,7 +9,7 @@ internal class Migrate0010To0011 : BaseSqlServerDapperUpdater
   /// <summary>
   /// initialise une nouvelle instance de la classe <see cref="Migrate0010To0011"/>
   /// </summary>
-  /// <param name="serviceProvider">liste des services diepons </param>
+  /// <param name="serviceProvider">liste des services disponibles </param>
   public Migrate0010To0011(IServiceProvider serviceProvider) : base(LordarenDatabases.SolriLin, serviceProvider)
   {
   }
